@@ -200,9 +200,10 @@ int Ivory_Ads_IsReadyForAds(void)
 
 static int load_ad(const char *kind, const char *name)
 {
-    find(kind, "", text(name), 1)->loaded |= ads_ready();
-    say(ads_ready() ? "Ads: %s %s loaded" : "Ads: %s %s not loaded, ads are not ready", kind, text(name));
-    return ads_ready();
+    int ready = ads_ready();
+    find(kind, "", text(name), 1)->loaded |= ready;
+    say(ready ? "Ads: %s %s loaded" : "Ads: %s %s not loaded, ads are not ready", kind, text(name));
+    return ready;
 }
 
 /* Shows a loaded interstitial or rewarded video, which uses the load up. */
