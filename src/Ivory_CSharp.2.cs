@@ -22,12 +22,13 @@ public static partial class Ivory_CSharp
         public static void Initialize(Action<bool> OnInitialized)
         {
             // This check runs on the calling thread before the queued work, so two quick calls can
-            // both queue a native initialize.
+            // both queue it; the queued work checks again on the UI thread, so once one native
+            // initialize has succeeded the later ones are skipped and their callbacks get true.
             if (!HasInitialized)
             {
                 RunOnUIThread(() =>
                 {
-                    if (!UnityEngine.Application.isEditor)
+                    if (!HasInitialized && !UnityEngine.Application.isEditor)
                     {
                         HasInitialized = _Initialize();
                     }
