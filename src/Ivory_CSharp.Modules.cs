@@ -367,9 +367,9 @@ public static partial class Ivory_CSharp
         /// <summary>
         /// The returned string is marshaled from native memory by the default string marshaler.
         /// </summary>
-        public static string GetTraceAttribute(string aTraceNAme, string aAttributeName)
+        public static string GetTraceAttribute(string aTraceName, string aAttributeName)
         {
-            return _GetTraceAttribute(aTraceNAme, aAttributeName);
+            return _GetTraceAttribute(aTraceName, aAttributeName);
         }
 
         [DllImport(DLL_NAME, CallingConvention = CallingConvention.Cdecl, EntryPoint = "Ivory_Analytics_Initialize")]
@@ -467,18 +467,18 @@ public static partial class Ivory_CSharp
             {
                 // Looks up the wrapper created when the listener was added. If none matches,
                 // nothing happens.
-                IvoryEvents.IvoryEvent ivory_event = IvoryEvents.FindIvoryEvent(aEvent, aDelegate);
+                IvoryEvents.IvoryEvent ivoryEvent = IvoryEvents.FindIvoryEvent(aEvent, aDelegate);
 
-                if (ivory_event != null)
+                if (ivoryEvent != null)
                 {
                     // Gets the pointer again so native code can match it against the registered
                     // context. This adds one more reference, which is released below.
-                    IntPtr ivory_eventPtr = Marshal.GetIUnknownForObject(ivory_event);
-                    _RemoveListener(aEvent,  ivory_eventPtr, IvoryEvents.StaticEmitWithContextCallback);
-                    IvoryEvents.RemoveIvoryEvent(ivory_event);
+                    IntPtr ivoryEventPtr = Marshal.GetIUnknownForObject(ivoryEvent);
+                    _RemoveListener(aEvent, ivoryEventPtr, IvoryEvents.StaticEmitWithContextCallback);
+                    IvoryEvents.RemoveIvoryEvent(ivoryEvent);
                     // Releases only the reference taken on this line's path. The reference taken
                     // at registration is not released here.
-                    Marshal.Release(ivory_eventPtr);
+                    Marshal.Release(ivoryEventPtr);
                 }
             });
         }

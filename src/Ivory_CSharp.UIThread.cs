@@ -46,8 +46,8 @@ public static partial class Ivory_CSharp
     {
         RunOnUIThread(() =>
         {
-            bool aResult = aNativeFunction();
-            aOnResult?.Invoke(aResult);
+            bool result = aNativeFunction();
+            aOnResult?.Invoke(result);
         });
     }
 
@@ -55,8 +55,8 @@ public static partial class Ivory_CSharp
     {
         RunOnUIThread(() =>
         {
-            bool aResult = aNativeFunction(aParameter);
-            aOnResult?.Invoke(aResult);
+            bool result = aNativeFunction(aParameter);
+            aOnResult?.Invoke(result);
         });
     }
     
@@ -67,8 +67,8 @@ public static partial class Ivory_CSharp
     {
         RunOnUIThread(() =>
         {
-            bool aResult = aNativeFunction(aParameter, aParameter.Length);
-            aOnResult?.Invoke(aResult);
+            bool result = aNativeFunction(aParameter, aParameter.Length);
+            aOnResult?.Invoke(result);
         });
     }
 
